@@ -1,0 +1,41 @@
+using UnityEngine;
+using Facebook.Unity;
+
+
+public class RaldaraFacebookAnalytics : MonoBehaviour {
+	
+	
+	void Awake() 
+	{
+		if(FB.IsInitialized)
+			FB.ActivateApp();
+		else
+		{
+			Debug.Log("init Facebook");
+			//Handle FB.Init
+			FB.Init( 
+				delegate { 
+				
+					FB.ActivateApp();
+					RaldaraAnalyticsEngine.reportStart(RaldaraGameManager.refToThis.runs, 
+		                              (int)RaldaraGameManager.refToThis.currentMoney, 
+		                              (int)RaldaraGameManager.refToThis.currentBestScore, 
+		                              RaldaraGameManager.refToThis.totalPlays);
+				 });
+		}
+	}
+	
+	void OnApplicationPause (bool pauseStatus) {
+
+		if(!pauseStatus)
+		{
+			if(FB.IsInitialized)
+				FB.ActivateApp();
+			else
+			{
+				//Handle FB.Init
+				FB.Init( delegate { FB.ActivateApp(); } );
+			}
+		}
+	}
+}

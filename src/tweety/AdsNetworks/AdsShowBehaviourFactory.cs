@@ -1,0 +1,28 @@
+namespace tweety.AdsNetworks
+{
+    public static class AdsShowBehaviourFactory
+    {
+        public static IAdsShowBehaviour Create()
+        {
+            if (Tweety.HasMetadataKey("show_type"))
+            {
+                var behaviour = Tweety.GetMetadataValue("show_type", 0);
+                switch (behaviour)
+                {
+                    case 0:
+                        return new AdsShowBehaviourRandom();
+                    case 1:
+                        return new AdsShowBehaviourWeightIsPriority();
+                    case 2:
+                        return new AdsShowBehaviourWeightIsPriorityAndSpecified();
+                    case 3:
+                        return new AdsShowBehaviourWeightIsPriorityAndForce();
+                    default:
+                        return new AdsShowBehaviourRandom();
+                }
+            }
+
+            return new AdsShowBehaviourRandom();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace tweety.MonoBehaviours
+{
+    public class TweetyCoroutineRunner : MonoBehaviour
+    {
+        
+    }
+}
