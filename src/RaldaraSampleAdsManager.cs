@@ -59,7 +59,7 @@ public class RaldaraSampleAdsManager : MonoBehaviour {
 			RaldaraGameManager.refToThis.ContinueGameAfterVideo();
 		}
 
-		if(currentRewardType == RALDARA_REWARD_TYPE.DoubleReward) 
+		if(currentRewardType == RALDARA_REWARD_TYPE.FreeGiftCoins) 
 		{
 			RaldaraGameManager.refToThis.guiController.guiFreeGiftMenu.Show2xMenu();
 		}

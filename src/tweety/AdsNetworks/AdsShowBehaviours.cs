@@ -84,7 +84,7 @@ namespace tweety.AdsNetworks
 
         public void Initialize(AdsNetworkInfo[] networks)
         {
-            _networks = networks.OrderByDescending(t => t.Weight).ToArray();
+            _networks = networks.OrderBy(t => t.Weight).ToArray();
             GenerateStackIfNeed();
         }
 
@@ -127,7 +127,7 @@ namespace tweety.AdsNetworks
 
         public void Initialize(AdsNetworkInfo[] networks)
         {
-            _networks = networks.OrderByDescending(t => t.Weight).ToArray();
+            _networks = networks.OrderBy(t => t.Weight).ToArray();
             GenerateStackIfNeed();
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using tweety.Config;
 using tweety.Content;
 using tweety.Utils;
 using UnityEngine;

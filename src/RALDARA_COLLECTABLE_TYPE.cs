@@ -1,0 +1,4 @@
+public enum RALDARA_COLLECTABLE_TYPE {
+	Money,
+	TimberLetter
+}

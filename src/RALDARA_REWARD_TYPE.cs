@@ -1,0 +1,6 @@
+public enum RALDARA_REWARD_TYPE {
+	None,
+	Continue,
+	FreeGiftCoins,
+	GiveMoreMoneyMoneyBuyMenu
+}
