@@ -119,7 +119,9 @@ public static class Scene
 
 		GameObject player = Make("Player", game.playerContainer.transform, 0, 0, typeof(RaldaraPlayerScript), typeof(Rigidbody2D), typeof(BoxCollider2D));
 		player.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
-		game.playerScript = Fill(player.GetComponent<RaldaraPlayerScript>());
+		game.playerScript = player.GetComponent<RaldaraPlayerScript>();
+		game.playerScript.moneyParticles = Add<ParticleSystem>("MoneyParticles", null);
+		Fill(game.playerScript);
 		game.playerScript.timberModeFX.SetActive(false);
 		game.playerScript.playerModelsArray = heroes.Select(hero => hero.playerModel = Fill(Add<RaldaraPlayerModel>("Model " + hero.heroName, player.transform))).ToArray();
 		game.playerScript.currentPlayerModel = heroes[0].playerModel;

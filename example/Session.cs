@@ -5,6 +5,7 @@
  */
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -55,7 +56,7 @@ public static class Session
 	// (an active one where there is one). The int is the method's argument, or else picks the object.
 	public static void Click(string target, int number) {
 		string[] names = (target ?? "").Split('.');
-		Type type = typeof(RaldaraGameManager).Assembly.GetType(names[0]);
+		Type type = typeof(RaldaraGameManager).Assembly.GetTypes().Concat(typeof(Host).Assembly.GetTypes()).FirstOrDefault(t => t.Name == names[0]);
 		MethodInfo method = type == null || names.Length < 2 ? null : type.GetMethod(names[1]);
 		Object[] found = type == null ? new Object[0] : Object.FindObjectsOfType(type, false);
 		if (found.Length == 0 && type != null) found = Object.FindObjectsOfType(type, true);
