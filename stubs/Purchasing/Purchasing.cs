@@ -15,11 +15,11 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable, Subscription }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
+    public enum InitializationFailureReason { NoProductsAvailable }
 
     public class StandardPurchasingModule
     {
@@ -68,8 +68,6 @@ namespace UnityEngine.Purchasing
     public class ProductCollection
     {
         internal Product[] products;
-
-        public Product[] all { get { return products; } }
 
         public Product WithID(string id) { return products.FirstOrDefault(p => p.definition.id == id); }
     }
@@ -142,7 +140,7 @@ namespace UnityEngine.Purchasing
             };
             Host.nextFrame.Add(() =>
             {
-                if (store.products.all.Any(p => p.availableToPurchase)) listener.OnInitialized(store, store);
+                if (store.products.products.Any(p => p.availableToPurchase)) listener.OnInitialized(store, store);
                 else listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
             });
         }

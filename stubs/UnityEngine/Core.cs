@@ -34,8 +34,6 @@ namespace UnityEngine
         {
             return Host.objects.Where(o => includeInactive || o.activeInHierarchy).SelectMany(o => o.components).Where(type.IsInstanceOfType).ToArray();
         }
-
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object

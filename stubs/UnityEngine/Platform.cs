@@ -43,7 +43,7 @@ namespace UnityEngine
     /// <summary>An orthographic camera looking down the z axis.</summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5;
+        private const float OrthographicSize = 5;
 
         public static Camera main
         {
@@ -52,7 +52,7 @@ namespace UnityEngine
 
         public Vector3 WorldToScreenPoint(Vector3 point)
         {
-            float pixelsPerUnit = Screen.height / (2 * orthographicSize);
+            float pixelsPerUnit = Screen.height / (2 * OrthographicSize);
             Vector3 offset = point - transform.position;
             return new Vector3(Screen.width / 2f + offset.x * pixelsPerUnit, Screen.height / 2f + offset.y * pixelsPerUnit, offset.z);
         }

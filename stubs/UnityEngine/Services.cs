@@ -25,11 +25,8 @@ namespace UnityEngine
     {
         public class LocalUser
         {
-            public bool authenticated { get; private set; }
-
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
                 Console.WriteLine("Social: local user signed in");
                 callback(true);
             }
