@@ -58,7 +58,8 @@ public static class Scene
 		RaldaraHeroDefinition[] heroes = BuildHeroes(game.heroEngine);
 		game.dailyRewardsEngine.daileyRewardHeroes = new[] { heroes[DailyHero] };
 		BuildPlayer(game, heroes);
-		RaldaraMainMenuContainer3D menu3D = BuildMainMenu3D(game.heroEngine, heroes);
+		RaldaraMainMenuContainer3D menu3D = BuildMainMenu3D(heroes);
+		game.heroEngine.shadowsContainersArray = new[] { Shadows(game.playerScript.transform), Shadows(menu3D.PlayersContainer) };
 
 		game.hueBacgroundTextureFX = Make("LevelBackground", null, 0, 0, typeof(SpriteRenderer), typeof(RaldaraFXHueTexture)).GetComponent<RaldaraFXHueTexture>();
 		game.hueBacgroundTextureFX.usedSpriteRenderer = game.hueBacgroundTextureFX.GetComponent<SpriteRenderer>();
@@ -127,10 +128,9 @@ public static class Scene
 		game.playerScript.currentPlayerModel = heroes[0].playerModel;
 		foreach (RaldaraHeroDefinition hero in heroes.Skip(1)) hero.playerModel.gameObject.SetActive(false);
 		Make("Ghost", player.transform, 0, 0, typeof(SpriteRenderer), typeof(RaldaraSpriteGhostAnimator));
-		game.heroEngine.shadowsContainersArray = new[] { Shadows(player.transform), null };
 	}
 
-	private static RaldaraMainMenuContainer3D BuildMainMenu3D(RaldaraHeroEngine heroEngine, RaldaraHeroDefinition[] heroes) {
+	private static RaldaraMainMenuContainer3D BuildMainMenu3D(RaldaraHeroDefinition[] heroes) {
 		RaldaraMainMenuContainer3D menu3D = Add<RaldaraMainMenuContainer3D>("MainMenu3D", null);
 		menu3D.PlayersContainer = Make("PlayersContainer", menu3D.transform).transform;
 		foreach (RaldaraHeroDefinition hero in heroes) {
@@ -139,7 +139,6 @@ public static class Scene
 		}
 		menu3D.levels3DViewsArray = new[] { Make("Level 1 view", menu3D.transform), Make("Level 2 view", menu3D.transform) };
 		menu3D.levels3DViewsArray[1].SetActive(false);
-		heroEngine.shadowsContainersArray[1] = Shadows(menu3D.PlayersContainer);
 		return menu3D;
 	}
 

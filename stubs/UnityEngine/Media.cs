@@ -15,9 +15,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; }
+        public void Play() { }
     }
 
     public class Sprite : Object { }

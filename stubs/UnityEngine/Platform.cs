@@ -60,7 +60,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Chinese, English, French, German, Japanese, Korean, Portuguese, Russian, Spanish, ChineseSimplified, ChineseTraditional, Unknown
+        Chinese, English, German, Japanese, Korean, Russian, Spanish, ChineseSimplified, ChineseTraditional, Unknown
     }
 
     public static class Application
@@ -76,11 +76,9 @@ namespace UnityEngine
                 {
                     case "zh": return culture.Name.Contains("Hant") || culture.Name.EndsWith("TW") || culture.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
                     case "en": return SystemLanguage.English;
-                    case "fr": return SystemLanguage.French;
                     case "de": return SystemLanguage.German;
                     case "ja": return SystemLanguage.Japanese;
                     case "ko": return SystemLanguage.Korean;
-                    case "pt": return SystemLanguage.Portuguese;
                     case "ru": return SystemLanguage.Russian;
                     case "es": return SystemLanguage.Spanish;
                     default: return SystemLanguage.Unknown;
