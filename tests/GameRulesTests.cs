@@ -117,11 +117,7 @@ public class GameRulesTests
 
 	[Fact]
 	public void DailyRewardsRollOverToTheNextWeek() {
-		World.StartGame();
-		ObscuredPrefs.SetLong("kdrt8", DateTime.UtcNow.AddDays(-1).ToFileTimeUtc());
-		ObscuredPrefs.SetInt("kcd1", 7);
-		ObscuredPrefs.SetInt("kcsd1", 1);
-		RaldaraGameManager game = World.Restart();
+		RaldaraGameManager game = GameTests.StartTheDayAfter(7);
 		RaldaraGuiDailyRewardsMenu menu = game.guiController.guiDailyRewardsMenu;
 		Assert.Equal(8, menu.currentDay);
 		Assert.Equal(8, menu.currentStartDay);

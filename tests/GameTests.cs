@@ -34,6 +34,15 @@ public class GameTests
 		for (int frame = 0; Running(game) && frame < 600; frame++) World.Play("wait 0.01");
 	}
 
+	// A second start on the day after the daily reward of that day (of the week starting on day 1) was collected.
+	internal static RaldaraGameManager StartTheDayAfter(int collectedDay) {
+		World.StartGame();
+		ObscuredPrefs.SetLong("kdrt8", DateTime.UtcNow.AddDays(-1).ToFileTimeUtc());
+		ObscuredPrefs.SetInt("kcd1", collectedDay);
+		ObscuredPrefs.SetInt("kcsd1", 1);
+		return World.Restart();
+	}
+
 	[Fact]
 	public void G1_StartLoadsDataAndShowsTheMainMenu() {
 		World.StartGame();
@@ -374,11 +383,7 @@ public class GameTests
 
 	[Fact]
 	public void G13_TheDailyRewardOfDaySevenGivesTheHero() {
-		World.StartGame();
-		ObscuredPrefs.SetLong("kdrt8", DateTime.UtcNow.AddDays(-1).ToFileTimeUtc());
-		ObscuredPrefs.SetInt("kcd1", 6);
-		ObscuredPrefs.SetInt("kcsd1", 1);
-		RaldaraGameManager game = World.Restart();
+		RaldaraGameManager game = StartTheDayAfter(6);
 		RaldaraGuiDailyRewardsMenu menu = game.guiController.guiDailyRewardsMenu;
 		Assert.True(menu.gameObject.activeSelf);
 		Assert.Equal(7, menu.currentDay);
