@@ -935,7 +935,7 @@ public class RaldaraGameManager : MonoBehaviour {
 				guiController.guiGameOverScript.removeAdsButton.SetActive(true);
 			}
 			if(!selectedHeroDefinition.isUnlocked){
-				selectedHeroDefinition = heroEngine.HeroesDefinitionsArray[0];
+				ChangeCurrentHero(heroEngine.HeroesDefinitionsArray[0]);
 			}
 			
 			dataEngine.SaveIsSubscriptionOn(isSubscriptionOn);

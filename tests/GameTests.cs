@@ -449,7 +449,11 @@ public class GameTests
 		World.Play("click RaldaraGuiController.OnSpecialOfferButtonClick", "click RaldaraGuiSpecialOfferMenu.OnSubscriptionBuyClick", "wait 0.1");
 		Assert.True(game.isSubscriptionOn);
 		Assert.Equal(6, game.CountUnlockedHeroes());
+		game.ChangeCurrentHero(game.heroEngine.HeroesDefinitionsArray[4]);
 		game.TurnOffSubscription();
+		Assert.Same(game.heroEngine.HeroesDefinitionsArray[0], game.heroEngine.currentHeroDerfinition);
+		Assert.Same(game.heroEngine.HeroesDefinitionsArray[0].playerModel, game.playerScript.currentPlayerModel);
+		Assert.Equal(0, ObscuredPrefs.GetInt("ksh1"));
 		World.Play("click RaldaraGuiSettingsMenu.OnRestorePurchasesClick");
 		Assert.True(game.isSubscriptionOn);
 
