@@ -25,7 +25,7 @@ public static class Scene
 	private static readonly string[] BestWords = { "BEST", "BESTE", "MEJOR", "ЛУЧШИЙ", "ベスト", "최고", "最佳" };
 
 	// One obstacle pack a line, "kind x y" an item: Coin, Letter, Obstacle, Jump, Up (speed), Down (slow).
-	// Every pack also has a wall on each side. The player starts 2 below the first container's top.
+	// Every container has a wall on each side, outside its packs. The player starts 2 below the first container's top.
 	private static readonly string[] PackLayouts = {
 		"C 0 -3, L 0 -3.5, L 0 -4.5, L 0 -5.5, U 0 -6.3, J 0 -7, D 0 -7.6",
 		"C 0 -3, O 1.1 -4, C 0 -5, L 0 -6, C 0 -7",
@@ -156,6 +156,8 @@ public static class Scene
 			RaldaraBackgroundContainerScript container = Add<RaldaraBackgroundContainerScript>("Container " + letter, track.transform, 0, 2 - i * ContainerHeight);
 			container.spawnPoint = Make("SpawnPoint", container.transform, 0, -ContainerHeight).transform;
 			Zone("Respawn", container.transform, 0, -ContainerHeight / 2, 20, 0.2f);
+			Zone("Obstacle", container.transform, -1.75f, -ContainerHeight / 2, 0.5f, ContainerHeight);
+			Zone("Obstacle", container.transform, 1.75f, -ContainerHeight / 2, 0.5f, ContainerHeight);
 			container.backgroundLevelsArray = Enumerable.Range(0, 4).Select(levelID => BackgroundLevel(levelID, container.transform)).ToArray();
 			container.currentBackgroundLevel = container.backgroundLevelsArray[0];
 			return container;
@@ -180,7 +182,7 @@ public static class Scene
 
 	private static GameObject ObstaclesPack(string name, string layout, Transform parent) {
 		GameObject pack = Make(name, parent, 0, 0, typeof(RaldaraReaspawnCollectablesScript), typeof(RaldaraBackgroundObjectsZSortScript));
-		List<GameObject> obstacles = new List<GameObject> { Zone("Obstacle", pack.transform, -1.75f, -ContainerHeight / 2, 0.5f, ContainerHeight), Zone("Obstacle", pack.transform, 1.75f, -ContainerHeight / 2, 0.5f, ContainerHeight) };
+		List<GameObject> obstacles = new List<GameObject>();
 		List<RaldaraCollectable> collectables = new List<RaldaraCollectable>();
 		foreach (string item in layout.Split(", ")) {
 			string[] parts = item.Split(' ');
@@ -189,7 +191,7 @@ public static class Scene
 				case "C": collectables.Add(Collectable(RALDARA_COLLECTABLE_TYPE.Money, pack.transform, x, y)); break;
 				case "L": collectables.Add(Collectable(RALDARA_COLLECTABLE_TYPE.TimberLetter, pack.transform, x, y)); break;
 				case "O": obstacles.Add(Zone("Obstacle", pack.transform, x, y, 0.5f, 0.5f)); break;
-				case "J": Make("JumpCloud", Zone("Jump", pack.transform, x, y, 3, 0.6f).transform, 0, 0, typeof(RaldaraFXJumpCloudScript)); break;
+				case "J": Make("JumpCloud", Zone("Jump", pack.transform, x, y, 1.5f, 0.6f).transform, 0, 0, typeof(RaldaraFXJumpCloudScript)); break;
 				case "U": Zone("SpeedUp", pack.transform, x, y, 3, 0.2f); break;
 				case "D": Zone("SlowDown", pack.transform, x, y, 3, 0.2f); break;
 			}
@@ -259,11 +261,12 @@ public static class Scene
 		gui.guiSettingsMenuScript = Inactive(Fill(Add<RaldaraGuiSettingsMenu>("SettingsMenu", canvas)));
 		gui.guiCharacterSelectMenuScript = BuildCharacterSelect(canvas, heroes);
 
-		gui.guiFreeGiftButtons = Add<RaldaraGuiFreeGiftButtons>("FreeGiftButtons", canvas);
-		gui.guiFreeGiftButtons.freeGiftsEngine = game.freeGiftsEngine;
-		gui.guiFreeGiftButtons.sparksFxArray = Enumerable.Range(1, 3).Select(i => Make("Spark " + i, gui.guiFreeGiftButtons.transform)).ToArray();
-		foreach (GameObject spark in gui.guiFreeGiftButtons.sparksFxArray) spark.SetActive(false);
-		Fill(gui.guiFreeGiftButtons).readyFreeGiftButton.SetActive(false);
+		RaldaraGuiFreeGiftButtons giftButtons = gui.guiFreeGiftButtons = Fill(Add<RaldaraGuiFreeGiftButtons>("FreeGiftButtons", canvas));
+		giftButtons.freeGiftsEngine = game.freeGiftsEngine;
+		giftButtons.sparksFxArray = Enumerable.Range(1, 3).Select(i => Make("Spark " + i, giftButtons.readyFreeGiftButton.transform)).ToArray();
+		foreach (GameObject spark in giftButtons.sparksFxArray) spark.SetActive(false);
+		giftButtons.notReadyCounter.transform.SetParent(giftButtons.notReadyFreeGiftButton.transform, false);
+		giftButtons.readyFreeGiftButton.SetActive(false);
 
 		gui.guiFreeGiftMenu = Add<RaldaraGuiFreeGiftMenu>("FreeGiftMenu", canvas);
 		gui.guiFreeGiftMenu.freeGiftsEngine = game.freeGiftsEngine;
@@ -323,6 +326,8 @@ public static class Scene
 		menu.lockedLevelDetailsView.heroesViewArray = Enumerable.Range(1, levels).Select(level => Make("Level " + level + " heroes", menu.lockedLevelDetailsView.transform)).ToArray();
 		Inactive(Fill(menu.lockedLevelDetailsView));
 		menu.selectHeroButton = Fill(Add<RaldaraGuiCharacterSelectSelectHeroButton>("SelectHeroButton", menu.transform));
+		menu.selectHeroButton.priceText.transform.SetParent(menu.selectHeroButton.lockedContainerGameObject.transform, false);
+		menu.selectHeroButton.facebookLikeIconGameObject.transform.SetParent(menu.selectHeroButton.lockedContainerGameObject.transform, false);
 		menu.conffetiScript = Confetti(menu.transform);
 		return Inactive(Fill(menu));
 	}

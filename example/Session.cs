@@ -7,6 +7,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using DanielLochner.Assets.SimpleScrollSnap;
 using TMPro;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -14,6 +15,7 @@ using Object = UnityEngine.Object;
 public static class Session
 {
 	public const float Frame = 1f / 60;
+	private const string Commands = "commands: tap [left|right], key left|right, wait SECONDS, click Type.Method [int], show, quit";
 
 	public static void Main() {
 		Start();
@@ -35,15 +37,16 @@ public static class Session
 	public static bool Run(string line) {
 		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		string argument = words.Length > 1 ? words[1] : null;
+		int number = 0;
 		switch (words.Length == 0 ? "" : words[0]) {
 			case "": break;
 			case "tap": Host.PressMouse(argument == "left" ? Screen.width / 4f : argument == "right" ? Screen.width * 3 / 4f : Screen.width / 2f, Screen.height / 2f); Host.Tick(Frame); break;
 			case "key": Host.PressKey(argument == "left" ? KeyCode.LeftArrow : KeyCode.RightArrow); Host.Tick(Frame); break;
-			case "wait": Wait(float.Parse(argument, CultureInfo.InvariantCulture)); break;
-			case "click": Click(argument, words.Length > 2 ? int.Parse(words[2]) : 0); break;
+			case "wait" when float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds): Wait(seconds); break;
+			case "click" when words.Length < 3 || int.TryParse(words[2], out number): Click(argument, number); break;
 			case "show": Show(); break;
 			case "quit": return false;
-			default: Console.WriteLine("commands: tap [left|right], key left|right, wait SECONDS, click Type.Method [int], show, quit"); break;
+			default: Console.WriteLine(Commands); break;
 		}
 		return true;
 	}
@@ -53,20 +56,28 @@ public static class Session
 	}
 
 	// What a button or an animation event does: the public method on the scene's object of that type
-	// (an active one where there is one). The int is the method's argument, or else picks the object.
+	// (an active one where there is one), for the GUI and FX scripts and the scroll snaps. The int is the
+	// method's argument, or else picks the object.
 	public static void Click(string target, int number) {
 		string[] names = (target ?? "").Split('.');
-		Type type = typeof(RaldaraGameManager).Assembly.GetTypes().Concat(typeof(Host).Assembly.GetTypes()).FirstOrDefault(t => t.Name == names[0]);
-		MethodInfo method = type == null || names.Length < 2 ? null : type.GetMethod(names[1]);
+		Type type = typeof(RaldaraGameManager).Assembly.GetTypes().Concat(typeof(Host).Assembly.GetTypes())
+			.FirstOrDefault(t => t.Name == names[0] && (t.Name.StartsWith("RaldaraGui") || t.Name.StartsWith("RaldaraFX") || t == typeof(SimpleScrollSnap)));
+		MethodInfo method = type == null || names.Length < 2 ? null : type.GetMethods().FirstOrDefault(m => m.Name == names[1]);
+		Type[] parameters = method == null ? null : method.GetParameters().Select(parameter => parameter.ParameterType).ToArray();
+		if (method != null && (method.ContainsGenericParameters || parameters.Length > 1 || parameters.Length == 1 && parameters[0] != typeof(int))) {
+			Console.WriteLine(Commands);
+			return;
+		}
 		Object[] found = type == null ? new Object[0] : Object.FindObjectsOfType(type, false);
 		if (found.Length == 0 && type != null) found = Object.FindObjectsOfType(type, true);
-		bool takesInt = method != null && method.GetParameters().Length == 1;
-		if (method == null || found.Length <= (takesInt ? 0 : number)) {
+		bool takesInt = method != null && parameters.Length == 1;
+		int index = takesInt ? 0 : number;
+		if (method == null || index < 0 || found.Length <= index) {
 			Console.WriteLine("nothing to click: " + target);
 			return;
 		}
 		try {
-			method.Invoke(found[takesInt ? 0 : number], takesInt ? new object[] { number } : null);
+			method.Invoke(found[index], takesInt ? new object[] { number } : null);
 		} catch (TargetInvocationException e) {
 			Debug.LogError(e.InnerException);
 		}

@@ -201,6 +201,10 @@ public class GameTests
 		Assert.False(containers[1].backgroundLevelsArray[0].gameObject.activeSelf);
 		Assert.NotEqual(lastPack, game.lastUsedObstaclesGameObject.name);
 		Assert.True(containers[1].backgroundLevelsArray[1].obstaclesArray.Single(pack => pack.activeSelf).name == game.lastUsedObstaclesGameObject.name);
+		Fall(game, -46.5f);
+		Assert.False(game.playerScript.isInTimberMode);
+		Die(game);
+		Assert.Equal(RALDARA_GAME_STATE.PlayerDie, game.currentGameState);
 	}
 
 	[Fact]
@@ -558,15 +562,16 @@ public class GameTests
 		Assert.Equal(alpha - 0.008f, ghost.color.a, 4);
 
 		RaldaraBackgroundLevelScript level = game.backgroundContainersEngine.BackgroundContainerScriptArray[0].currentBackgroundLevel;
-		GameObject pack = level.obstaclesArray[0];
-		GameObject wall = pack.GetComponent<RaldaraBackgroundObjectsZSortScript>().gameObjectsToZSortArray[0];
-		Assert.Equal(3 + 0.011f * wall.transform.position.y, wall.transform.position.z, 4);
+		GameObject pack = level.obstaclesArray[1];
 		RaldaraCollectable coin = pack.GetComponent<RaldaraReaspawnCollectablesScript>().collectablesArray[0];
 		coin.gameObject.SetActive(false);
 		coin.showChancePercent = 0;
 		pack.SetActive(false);
 		pack.SetActive(true);
 		Assert.False(coin.gameObject.activeSelf);
+		World.Play("wait 0.01");
+		GameObject obstacle = pack.GetComponent<RaldaraBackgroundObjectsZSortScript>().gameObjectsToZSortArray[0];
+		Assert.Equal(3 + 0.011f * obstacle.transform.position.y, obstacle.transform.position.z, 4);
 		coin.showChancePercent = 100;
 		pack.SetActive(false);
 		pack.SetActive(true);
