@@ -56,30 +56,26 @@ public static class Session
 	}
 
 	// What a button or an animation event does: the public method on the scene's object of that type
-	// (an active one where there is one), for the GUI and FX scripts and the scroll snaps. The int is the
-	// method's argument, or else picks the object.
+	// (an active one where there is one) of a GUI, FX or scroll snap script. The int is the method's
+	// argument, or else picks the object.
 	public static void Click(string target, int number) {
 		string[] names = (target ?? "").Split('.');
 		Type type = typeof(RaldaraGameManager).Assembly.GetTypes().Concat(typeof(Host).Assembly.GetTypes())
 			.FirstOrDefault(t => t.Name == names[0] && (t.Name.StartsWith("RaldaraGui") || t.Name.StartsWith("RaldaraFX") || t == typeof(SimpleScrollSnap)));
 		MethodInfo method = type == null || names.Length < 2 ? null : type.GetMethods().FirstOrDefault(m => m.Name == names[1]);
-		Type[] parameters = method == null ? null : method.GetParameters().Select(parameter => parameter.ParameterType).ToArray();
-		if (method != null && (method.ContainsGenericParameters || parameters.Length > 1 || parameters.Length == 1 && parameters[0] != typeof(int))) {
-			Console.WriteLine(Commands);
-			return;
-		}
 		Object[] found = type == null ? new Object[0] : Object.FindObjectsOfType(type, false);
 		if (found.Length == 0 && type != null) found = Object.FindObjectsOfType(type, true);
-		bool takesInt = method != null && parameters.Length == 1;
-		int index = takesInt ? 0 : number;
-		if (method == null || index < 0 || found.Length <= index) {
+		bool takesInt = method != null && method.GetParameters().Length == 1;
+		if (method == null || found.Length <= (takesInt ? 0 : number)) {
 			Console.WriteLine("nothing to click: " + target);
 			return;
 		}
 		try {
-			method.Invoke(found[index], takesInt ? new object[] { number } : null);
+			method.Invoke(found[takesInt ? 0 : number], takesInt ? new object[] { number } : null);
 		} catch (TargetInvocationException e) {
 			Debug.LogError(e.InnerException);
+		} catch (Exception) {
+			Console.WriteLine(Commands); // parameters other than () or (int), a negative int
 		}
 	}
 
