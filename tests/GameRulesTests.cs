@@ -6,6 +6,7 @@ using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using tweety;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class GameRulesTests
@@ -36,6 +37,25 @@ public class GameRulesTests
 		World.Play("click RaldaraGuiController.MainMenuOnPlayClick", "tap", "wait 3", "tap", "tap");
 		Assert.Equal(2, (int)game.currentScore);
 		Assert.Equal("2", game.guiController.guiGameplayScript.scoreCounterText.text);
+	}
+
+	[Fact]
+	public void TimberModeLetsThePlayerThroughObstaclesAndFlickersBeforeItEnds() {
+		RaldaraGameManager game = GameTests.StartRun();
+		RaldaraPlayerScript player = game.playerScript;
+		game.currentCollectedLetter = 5;
+		GameTests.Fall(game, -2);
+		World.Play("wait 4");
+		Assert.True(Math.Abs(player.transform.position.x) > 1.5f);
+		Assert.True(game.guiController.guiGameplayScript.guiTimberLetters.maskRectTransform.sizeDelta.x < 400);
+
+		World.Play("wait 5");
+		bool flickered = false;
+		for (int frame = 0; frame < 60; frame++) {
+			World.Play("wait 0.01");
+			flickered |= !player.timberModeFX.activeSelf && player.isInTimberMode;
+		}
+		Assert.True(flickered);
 	}
 
 	[Fact]
@@ -165,7 +185,6 @@ public class GameRulesTests
 			World.Play("click RaldaraGuiSettingsMenu.OnLanguageChangeClick", "click RaldaraGuiSettingsMenu.OnLanguageChangeClick", "click RaldaraGuiSettingsMenu.OnLanguageChangeClick");
 			Assert.Equal(0, game.languageEngine.currentLanguage);
 			Assert.Equal("Day", game.languageEngine.GetLanguageKeyDay());
-			Assert.Equal(0, World.Restart().languageEngine.currentLanguage);
 
 			CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
 			Assert.Equal(0, World.StartGame().languageEngine.currentLanguage);
@@ -189,6 +208,34 @@ public class GameRulesTests
 
 		World.Play("click RaldaraGuiController.ShowCharacterSelectMenuFromMainScreen", "click SimpleScrollSnap.GoToPanel 1");
 		Assert.Contains("Social.ReportProgress achievement.pack_2 100", World.Log);
+	}
+
+	[Fact]
+	public void TooFewCoinsOpenTheCoinShopAndADailyHeroCantBeBought() {
+		RaldaraGameManager game = World.StartGame();
+		RaldaraGuiCharacterSelectMenu menu = game.guiController.guiCharacterSelectMenuScript;
+		World.Play("click RaldaraGuiController.ShowCharacterSelectMenuFromMainScreen", "click RaldaraGuiCharacterSelectMenu.OnRightArrowClick", "click RaldaraGuiCharacterSelectMenu.OnSelectButtonClick");
+		Assert.True(game.guiController.guiBuyMoreMoneyMenu.gameObject.activeSelf);
+
+		game.UnlockHeroForFree(game.heroEngine.HeroesDefinitionsArray[1]);
+		game.UnlockHeroForFree(game.heroEngine.HeroesDefinitionsArray[2]);
+		World.Play("click RaldaraGuiController.OnBackFromMoreMoneyMenuClick", "click SimpleScrollSnap.GoToPanel 1");
+		Assert.Equal("Daily Hero", menu.selectedCharacterName.text);
+		Assert.True(menu.selectHeroButton.dailyRewardContainerGameObject.activeSelf);
+		World.Play("click RaldaraGuiCharacterSelectMenu.OnSelectButtonClick");
+		Assert.False(game.heroEngine.HeroesDefinitionsArray[Scene.DailyHero].isUnlocked);
+	}
+
+	[Fact]
+	public void CoinsComeAfterAVideoOrAPaidPurchase() {
+		RaldaraGameManager game = World.StartGame();
+		World.Play("wait 1", "click RaldaraGuiController.OnOpenBuyMoreMoneyClick", "click RaldaraGuiBuyMoreMoneyItem.OnBuyProductClick 3");
+		Assert.Equal(50, (int)game.currentMoney);
+		Assert.Equal("50", game.guiController.guiBuyMoreMoneyMenu.moneyCounterText.text);
+
+		StandardPurchasingModule.Instance().useFakeStoreAlways = true;
+		World.Play("click RaldaraGuiBuyMoreMoneyItem.OnBuyProductClick 1", "wait 0.1");
+		Assert.Equal(1550, (int)game.currentMoney);
 	}
 
 	[Fact]

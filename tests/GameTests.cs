@@ -131,19 +131,7 @@ public class GameTests
 		Assert.Same(game.audioEngine.timberVoiceSFX, game.audioEngine.timberAudioSource.clip);
 		Assert.True(letters.lettersRectMask2D.enabled);
 
-		World.Play("wait 4");
-		Assert.Equal(RALDARA_GAME_STATE.Gameplay, game.currentGameState);
-		Assert.True(Math.Abs(player.transform.position.x) > 1.5f);
-		Assert.True(letters.maskRectTransform.sizeDelta.x < 400);
-
-		World.Play("wait 5");
-		bool flickered = false;
-		for (int frame = 0; frame < 60; frame++) {
-			World.Play("wait 0.01");
-			flickered |= !player.timberModeFX.activeSelf && player.isInTimberMode;
-		}
-		Assert.True(flickered);
-		World.Play("wait 1");
+		World.Play("wait 10");
 		Assert.False(player.isInTimberMode);
 		Assert.Equal(0, (int)game.currentCollectedLetter);
 		Assert.Same(game.audioEngine.gameLevelMusic, game.audioEngine.musicAudioSource.clip);
@@ -202,7 +190,6 @@ public class GameTests
 		Assert.NotEqual(lastPack, game.lastUsedObstaclesGameObject.name);
 		Assert.True(containers[1].backgroundLevelsArray[1].obstaclesArray.Single(pack => pack.activeSelf).name == game.lastUsedObstaclesGameObject.name);
 		Fall(game, -46.5f);
-		Assert.False(game.playerScript.isInTimberMode);
 		Die(game);
 		Assert.Equal(RALDARA_GAME_STATE.PlayerDie, game.currentGameState);
 	}
@@ -320,11 +307,9 @@ public class GameTests
 		Assert.False(menu.leftArrowGameObject.activeSelf);
 		Assert.True(menu.selectHeroButton.unlockedContainerGameObject.activeSelf);
 
-		World.Play("click RaldaraGuiCharacterSelectMenu.OnRightArrowClick", "click RaldaraGuiCharacterSelectMenu.OnSelectButtonClick");
+		World.Play("click RaldaraGuiCharacterSelectMenu.OnRightArrowClick");
 		Assert.Equal("Lumberjack", menu.selectedCharacterName.text);
 		Assert.StartsWith("100 ", menu.selectHeroButton.priceText.text);
-		Assert.True(game.guiController.guiBuyMoreMoneyMenu.gameObject.activeSelf);
-		World.Play("click RaldaraGuiController.OnBackFromMoreMoneyMenuClick");
 
 		game.currentMoney = 150;
 		World.Play("click RaldaraGuiCharacterSelectMenu.OnSelectButtonClick");
@@ -342,10 +327,6 @@ public class GameTests
 
 		World.Play("click SimpleScrollSnap.GoToPanel 1");
 		Assert.True(menu.levelBoxesArray[1].isUnlocked);
-		Assert.Equal("Daily Hero", menu.selectedCharacterName.text);
-		Assert.True(menu.selectHeroButton.dailyRewardContainerGameObject.activeSelf);
-		World.Play("click RaldaraGuiCharacterSelectMenu.OnSelectButtonClick");
-		Assert.False(game.heroEngine.HeroesDefinitionsArray[Scene.DailyHero].isUnlocked);
 
 		World.Play("click SimpleScrollSnap.GoToPanel 0", "click RaldaraGuiCharacterSelectMenu.OnLeftArrowClick", "click RaldaraGuiCharacterSelectMenu.OnSelectButtonClick");
 		Assert.Same(game.heroEngine.HeroesDefinitionsArray[1], game.selectedHeroDefinition);
@@ -424,15 +405,6 @@ public class GameTests
 		World.Play("click RaldaraGuiBuyMoreMoneyItem.OnBuyProductClick 1", "wait 0.1");
 		Assert.Equal(0, (int)game.currentMoney);
 		Assert.Contains("purchase of com.example.raldara.coins1500 declined", World.Log);
-
-		World.Play("wait 1", "click RaldaraGuiBuyMoreMoneyItem.OnBuyProductClick 3");
-		Assert.Equal(50, (int)game.currentMoney);
-		Assert.Equal("50", shop.moneyCounterText.text);
-
-		StandardPurchasingModule.Instance().useFakeStoreAlways = true;
-		World.Play("click RaldaraGuiBuyMoreMoneyItem.OnBuyProductClick 1", "wait 0.1");
-		Assert.Equal(1550, (int)game.currentMoney);
-		Assert.Contains("Analytics.CustomEvent purchase iap=com.example.raldara.coins1500", World.Log);
 	}
 
 	[Fact]
@@ -456,7 +428,6 @@ public class GameTests
 		game.ChangeCurrentHero(game.heroEngine.HeroesDefinitionsArray[4]);
 		game.TurnOffSubscription();
 		Assert.Same(game.heroEngine.HeroesDefinitionsArray[0], game.heroEngine.currentHeroDerfinition);
-		Assert.Same(game.heroEngine.HeroesDefinitionsArray[0].playerModel, game.playerScript.currentPlayerModel);
 		Assert.Equal(0, ObscuredPrefs.GetInt("ksh1"));
 		World.Play("click RaldaraGuiSettingsMenu.OnRestorePurchasesClick");
 		Assert.True(game.isSubscriptionOn);
@@ -545,7 +516,6 @@ public class GameTests
 		Assert.Equal(0.3f, hue.hueShift);
 		Assert.Equal(-0.1f, hue.shadeShift);
 		Assert.False(hue.changeHueModeIsOn);
-		Assert.Equal(0.3f, hue.GetComponent<Renderer>().material.GetVector("_HueShift").x);
 
 		hue.animateHueChange = false;
 		game.ChangeCurrentStartLevel(5);

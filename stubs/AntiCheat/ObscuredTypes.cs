@@ -25,18 +25,18 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
 
         public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
-        public static int GetInt(string key, int defaultValue = 0) { return PlayerPrefs.GetInt(key, defaultValue); }
+        public static int GetInt(string key) { return PlayerPrefs.GetInt(key); }
 
         public static void SetLong(string key, long value) { PlayerPrefs.SetString(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static long GetLong(string key, long defaultValue = 0)
+        public static long GetLong(string key)
         {
-            return long.TryParse(PlayerPrefs.GetString(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out long value) ? value : defaultValue;
+            return long.TryParse(PlayerPrefs.GetString(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out long value) ? value : 0;
         }
 
         public static void SetBool(string key, bool value) { PlayerPrefs.SetInt(key, value ? 1 : 0); }
-        public static bool GetBool(string key, bool defaultValue = false) { return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key) == 1 : defaultValue; }
+        public static bool GetBool(string key) { return PlayerPrefs.GetInt(key) == 1; }
 
         public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
-        public static string GetString(string key, string defaultValue = "") { return PlayerPrefs.GetString(key, defaultValue); }
+        public static string GetString(string key) { return PlayerPrefs.GetString(key); }
     }
 }

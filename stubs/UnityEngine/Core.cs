@@ -191,8 +191,6 @@ namespace UnityEngine
             Host.invocations.Add(new Host.Invocation { target = this, method = methodName, time = Time.time + time, repeatRate = repeatRate });
         }
 
-        public void CancelInvoke() { Host.invocations.RemoveAll(i => i.target == this); }
-
         public void CancelInvoke(string methodName) { Host.invocations.RemoveAll(i => i.target == this && i.method == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine)

@@ -26,8 +26,6 @@ namespace UnityEngine
         private readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
-
-        public Vector4 GetVector(string name) { return vectors.TryGetValue(name, out Vector4 value) ? value : default(Vector4); }
     }
 
     public class Renderer : Component

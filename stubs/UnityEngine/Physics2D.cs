@@ -14,13 +14,12 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
 
         internal bool Overlaps(BoxCollider2D other)
         {
             Vector3 a = transform.position, b = other.transform.position;
-            return Math.Abs(a.x + offset.x - b.x - other.offset.x) < (size.x + other.size.x) / 2
-                && Math.Abs(a.y + offset.y - b.y - other.offset.y) < (size.y + other.size.y) / 2;
+            return Math.Abs(a.x - b.x) < (size.x + other.size.x) / 2
+                && Math.Abs(a.y - b.y) < (size.y + other.size.y) / 2;
         }
     }
 
