@@ -190,6 +190,7 @@ public class GameTests
 		Assert.NotEqual(lastPack, game.lastUsedObstaclesGameObject.name);
 		Assert.True(containers[1].backgroundLevelsArray[1].obstaclesArray.Single(pack => pack.activeSelf).name == game.lastUsedObstaclesGameObject.name);
 		Fall(game, -46.5f);
+		Assert.True(Running(game));
 		Die(game);
 		Assert.Equal(RALDARA_GAME_STATE.PlayerDie, game.currentGameState);
 	}
