@@ -126,16 +126,16 @@ namespace UnityEngine
             File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
         }
 
-        public static string GetString(string key, string defaultValue = "")
+        public static string GetString(string key)
         {
-            return Values.TryGetValue(key, out string value) ? value : defaultValue;
+            return Values.TryGetValue(key, out string value) ? value : "";
         }
 
         public static void SetInt(string key, int value) { SetString(key, value.ToString(CultureInfo.InvariantCulture)); }
 
-        public static int GetInt(string key, int defaultValue = 0)
+        public static int GetInt(string key)
         {
-            return int.TryParse(GetString(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int value) ? value : defaultValue;
+            return int.TryParse(GetString(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int value) ? value : 0;
         }
     }
 
