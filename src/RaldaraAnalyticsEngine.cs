@@ -104,7 +104,8 @@ public class RaldaraAnalyticsEngine : MonoBehaviour {
 		Dictionary<string, object> eventData = new Dictionary<string, object>();
 		eventData["iap"] = identifier;
 		
-		FB.LogAppEvent(getEventName(RALDARA_ANALYTICS_EVENT_TYPE.PURCHASE), 1, eventData);
+		if(FB.IsInitialized)
+			FB.LogAppEvent(getEventName(RALDARA_ANALYTICS_EVENT_TYPE.PURCHASE), 1, eventData);
 	}
 
 	protected static string getEventName(RALDARA_ANALYTICS_EVENT_TYPE type) 

@@ -73,8 +73,10 @@ public class RaldaraFXHueTexture : MonoBehaviour
             hueShift = (float)System.Math.Round(hueShift, 2);
             shadeShift = (float)System.Math.Round(shadeShift, 2);
 
-            if (hueShift == targetHue && shadeShift == targetShade)
+            if (Mathf.Abs(hueShift - targetHue) < 0.01f && Mathf.Abs(shadeShift - targetShade) < 0.01f)
             {
+                hueShift = targetHue;
+                shadeShift = targetShade;
                 changeHueModeIsOn = false;
             }
 
@@ -84,9 +86,9 @@ public class RaldaraFXHueTexture : MonoBehaviour
 
     public void ChangeHueToLevel(int levelID)
     {
-        // Out-of-range ids fall back to level 0. This check uses the hue table's length even in
-        // sprite mode, and the sprite method then checks its own array.
-        if (levelID >= levelsHueValues.Length)
+        // Out-of-range ids fall back to level 0: here against the hue table in shift mode; in
+        // sprite mode the sprite method checks its own array.
+        if (!useTexturesMode && levelID >= levelsHueValues.Length)
         {
             levelID = 0;
         }

@@ -77,6 +77,7 @@ public class RaldaraGuiContinueMenuScript : MonoBehaviour
     public void TimerRunningOn(bool isON)
     {
         isTimerRunning = isON;
+        startTime = Time.time;
     }
 
     void RunPinkBarTimer()

@@ -167,13 +167,13 @@ public class RaldaraGuiTimberLetters : MonoBehaviour
 
 		currentAnimLetterIndex = letterIndex;
 
-		(lettersForCollectAnimationArray[letterIndex]).DOMove(lettersGameObjectsArray[letterIndex].transform.position, letterCollectTime).OnComplete(OnCompleteCollectAnimation);
+		(lettersForCollectAnimationArray[letterIndex]).DOMove(lettersGameObjectsArray[letterIndex].transform.position, letterCollectTime).OnComplete(() => OnCompleteCollectAnimation(letterIndex));
 	}
 
 
-	private void OnCompleteCollectAnimation()
+	private void OnCompleteCollectAnimation(int letterIndex)
 	{
-		lettersForCollectAnimationArray[currentAnimLetterIndex].gameObject.SetActive(false);
+		lettersForCollectAnimationArray[letterIndex].gameObject.SetActive(false);
 
 		SetVisibilityOfLetters();
 		RaldaraGameManager.refToThis.CheckTimberModeOn();

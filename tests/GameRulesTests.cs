@@ -95,6 +95,11 @@ public class GameRulesTests
 		TweetyAdsManager.ShowRewardedVideo();
 		World.Play("click RaldaraGuiController.ContinueMenuContinueForAdClick");
 		Assert.Equal(RALDARA_GAME_STATE.ContinueMenu, game.currentGameState);
+		menu.TimerRunningOn(false); // a video that reports its failure only after it played
+		World.Play("wait 12");
+		game.ContinueVideoFailed();
+		World.Play("wait 0.1");
+		Assert.Equal(RALDARA_GAME_STATE.ContinueMenu, game.currentGameState);
 		float bar = menu.pinkBarMaskRectTransform.sizeDelta.x;
 		World.Play("wait 5");
 		Assert.True(menu.pinkBarMaskRectTransform.sizeDelta.x > bar);

@@ -386,6 +386,15 @@ public class GameTests
 		Assert.Equal(7, ObscuredPrefs.GetInt("kcd1"));
 		Assert.True(DateTime.FromFileTimeUtc(ObscuredPrefs.GetLong("kdrt8")) > DateTime.UtcNow.AddHours(23));
 		Assert.False(menu.gameObject.activeSelf);
+
+		// the second week's day 7 gives the second daily hero
+		RaldaraHeroDefinition secondHero = game.heroEngine.HeroesDefinitionsArray[1];
+		menu.dailyRewardsEngine.daileyRewardHeroes = new[] { dailyHero, secondHero };
+		menu.rewardBoxesArray[6].heroesToUnlockArray = new[] { menu.rewardBoxesArray[6].heroesToUnlockArray[0], new GameObject(secondHero.heroName) };
+		menu.currentDay = 14;
+		menu.ShowMenu();
+		World.Play("click RaldaraGuiDailyRewardsMenu.OnDailyRewardCloseMenuClick");
+		Assert.Same(secondHero, game.selectedHeroDefinition);
 	}
 
 	[Fact]

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -42,7 +43,7 @@ public class TweetyTests
 			if (f[1] == "PNG") File.Copy(Png, Path.Combine(cdn, f[0]), true);
 			else File.WriteAllText(Path.Combine(cdn, f[0]), f[1]);
 		}
-		Environment.SetEnvironmentVariable("UNITY_URL_MAP", $"https://config-cdn.example=file://{cdn},http://cdn.tweety.example=file://{cdn}");
+		Environment.SetEnvironmentVariable("UNITY_URL_MAP", $"https://config-cdn.example=file://{cdn},https://cdn.tweety.example=file://{cdn}");
 	}
 
 	/// <summary>Starts the SDK as the game does and lets the downloads finish; what OnInitializationCompleted told.</summary>
@@ -151,6 +152,13 @@ public class TweetyTests
 		Assert.False(TweetyAdsManager.HasRewardedVideo());
 		Assert.False(TweetyAdsManager.ShowRewardedVideo(() => completed++, () => failed++));
 		Assert.Equal((2, 1), (completed, failed));
+
+		Serve(Config(Meta("interstitial_first_boot", "0"), networks: "")); // no ad type enabled
+		Assert.True(Boot());
+		Assert.False(TweetyAdsManager.HasRewardedVideo());
+		Assert.False(TweetyAdsManager.HasInterstitial());
+		Assert.False(TweetyAdsManager.ShowRewardedVideo(() => completed++, () => failed++));
+		Assert.Equal((2, 2), (completed, failed));
 	}
 
 	[Fact]
@@ -176,6 +184,9 @@ public class TweetyTests
 		Assert.Null(clip.Bytes);
 		Assert.False(Tweety.GetAsset("none", out _));
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "TweetyData.dat")));
+		Tweety.Initialize("YOUR_TWEETY_ID"); // again in the same run, as a reloaded scene does
+		for (int i = 0; i < 5; i++) Host.Tick(1 / 60f);
+		Assert.DoesNotContain("Saving: \n", World.Log); // the config download is no asset
 		Serve(config, "pic.bin=v2");
 		Assert.True(Boot());
 		Assert.True(Tweety.GetAsset("pic", out pic));
@@ -246,6 +257,8 @@ public class TweetyTests
 		Tweety.ReportAdNetworkFail("interstitial", "mid");
 		Tweety.ReportAdNetworkFail("interstitial", "lo");
 		Assert.Equal("hi", Next()); // all failed: a new round
+		Networks("show_type", "2", "hi", "0", "mid", "0", "lo", "0");
+		Assert.Equal("hi", Next());
 		Networks("show_type", "0");
 		string[] picks = Next(3000).Split(' ');
 		Assert.InRange(picks.Count(p => p == "hi"), 1300, 1700); // weight 30 of 60
@@ -274,6 +287,17 @@ public class TweetyTests
 		Assert.True(Boot());
 		Assert.Contains("content parse error", World.Log);
 		Assert.Equal("v", Tweety.GetMetadataValueRaw("k"));
+
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a decimal comma
+		try {
+			Serve(Config(Meta("show_type", "1"), networks: "{'network_id':'1','type_id':'1','network_iid':'lo','type_iid':'interstitial','weight':'0.5'},"
+				+ "{'network_id':'2','type_id':'1','network_iid':'hi','type_iid':'interstitial','weight':'2'}"));
+			Assert.True(Boot());
+			Assert.Equal("hi lo", Next(2));
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

@@ -22,7 +22,7 @@ public static class World
 	public static void Fresh(bool cdn = true) {
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "raldara-tests", Guid.NewGuid().ToString("N")));
 		string target = cdn ? "file://" + Cdn : "file:///nonexistent-cdn";
-		Environment.SetEnvironmentVariable("UNITY_URL_MAP", "https://config-cdn.example=" + target + ",http://cdn.tweety.example=" + target);
+		Environment.SetEnvironmentVariable("UNITY_URL_MAP", "https://config-cdn.example=" + target + ",https://cdn.tweety.example=" + target);
 		// Each Tweety.Initialize adds a handler; a new world starts with none.
 		ConfigurationDownloader.OnDownloadConfigCompleted = delegate { };
 		Host.Reset();

@@ -307,7 +307,7 @@ namespace tweety
         {
             // The file path is appended to a test host when DebugMode is set and to the CDN host
             // otherwise; "img/a.png" becomes the host's base plus "img/a.png".
-            return string.Format(DebugMode ? "http://test.tweety.example/{0}" : "http://cdn.tweety.example/{0}", filePath);
+            return string.Format(DebugMode ? "https://test.tweety.example/{0}" : "https://cdn.tweety.example/{0}", filePath);
         }
 
         #endregion

@@ -124,6 +124,7 @@ namespace tweety
             }
             
             //if not enabled in Tweety remote config
+            if (!Tweety.IsAdTypeSupported("interstitial")) return false;
             var networks = Tweety.GetSupportedAdsNetworksForType("interstitial");
                 
             foreach (var network in networks)
@@ -168,6 +169,10 @@ namespace tweety
             if (!Tweety.IsAdTypeSupported("video"))
             {
                 Utils.Logger.Error($"{"video"} is not enabled for this application!");
+
+                if (onFailed != null)
+                    onFailed();
+
                 return false;
             }
             
@@ -206,6 +211,7 @@ namespace tweety
             if(!Initialized) return AdsManager.HasRewardedVideo();
             
             //if not enabled in Tweety remote config
+            if (!Tweety.IsAdTypeSupported("video")) return false;
             var networks = Tweety.GetSupportedAdsNetworksForType("video");
                 
             foreach (var network in networks)
@@ -254,8 +260,10 @@ namespace tweety
         {
             if (CanShowInterstitial(location))
             {
-                NextInterstitialsTimesMap[location] = CalculateNextInterstitialTimeForLocation(location);
-                return AdsManager.ShowInterstitial(onCompleted, onFailed);
+                var shown = AdsManager.ShowInterstitial(onCompleted, onFailed);
+                if (shown)
+                    NextInterstitialsTimesMap[location] = CalculateNextInterstitialTimeForLocation(location);
+                return shown;
             }
             
             if (onFailed != null)

@@ -17,7 +17,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient Client = new HttpClient();
         private readonly string url;
@@ -30,6 +30,9 @@ namespace UnityEngine.Networking
         private UnityWebRequest(string url) { this.url = url; }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
+
+        /// <summary>Unity frees the request's native memory here; this stand-in holds none.</summary>
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

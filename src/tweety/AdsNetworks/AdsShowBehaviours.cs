@@ -146,7 +146,9 @@ namespace tweety.AdsNetworks
         {
             GenerateStackIfNeed();
 
-            if (_currentNetworkLeft > 0)
+            // When every network's count is zero or less, the top one is shown rather than
+            // popping round after round.
+            if (_currentNetworkLeft > 0 || _networks.All(t => Tweety.HasMetadataKey(t.NetworkName) && Tweety.GetMetadataValue(t.NetworkName, 0) <= 0))
             {
                 _currentNetworkLeft--;
                 return _networksStacks.Peek();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using tweety.Utils;
 
 namespace tweety.Config
@@ -45,7 +46,7 @@ namespace tweety.Config
                 {
                     adsNetwork.Id = int.Parse(json.networks[i].network_id);
                     adsNetwork.TypeId = int.Parse(json.networks[i].type_id);
-                    adsNetwork.Weight = double.Parse(json.networks[i].weight);
+                    adsNetwork.Weight = double.Parse(json.networks[i].weight, CultureInfo.InvariantCulture);
                 }
                 catch (Exception e)
                 {

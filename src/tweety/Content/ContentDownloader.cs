@@ -33,13 +33,20 @@ namespace tweety.Content
 
         private void OnDownloadedData(TweetyDataDownloader.DownloadedData downloadedData)
         {
+            var index = _downloadingContent.FindIndex(t => t.Name == downloadedData.DataId);
+            if (index < 0)
+            {
+                return;
+            }
+
+            var content = _downloadingContent[index];
+            _downloadingContent.RemoveAt(index);
+
             if (downloadedData.Success)
             {
                 Utils.Logger.Info("Downloaded " + downloadedData.Data.Length + " bytes");
                 try
                 {
-                    var content = _downloadingContent.Find(t => t.Name == downloadedData.DataId);
-
                     var asset = CreateContentAsset(content, downloadedData.Data);
 
                     OnAssetDownloadCompleted?.Invoke(asset, true);

@@ -20,7 +20,7 @@ namespace tweety.MonoBehaviours
         {
             Logger.Info("Downloading from: " + url);
 
-            var www = UnityWebRequest.Get(url);
+            using var www = UnityWebRequest.Get(url);
 
             yield return www.SendWebRequest();
 

@@ -22,7 +22,7 @@ namespace tweety.Utils
         public T Next()
         {
             double random = Random.Range(0f, (float) _totalWeight);
-            return _items.First(item => (random -= item.Weight) < 0);
+            return _items.Where(item => (random -= item.Weight) < 0).DefaultIfEmpty(_items.Last()).First();
         }
     }
 }
