@@ -22,13 +22,14 @@ public class RaldaraGuiDailyRewardsMenu : MonoBehaviour {
 		{
 			currentStartDay = currentStartDay + 7;
 		}
+		int currentWeekIndex = (currentStartDay - 1) / 7;
 
 		if (currentDay == currentStartDay + 6)
 		{
-			if ((currentStartDay - 1) / 7 < dailyRewardsEngine.daileyRewardHeroes.Length)
+			if (currentWeekIndex < dailyRewardsEngine.daileyRewardHeroes.Length)
 			{
 				currentMoneyReward = 0;
-				currentHeroId = (currentStartDay - 1) / 7;
+				currentHeroId = currentWeekIndex;
 			} else
             {
 				currentMoneyReward = currentDay * moneyPerDay;
@@ -48,8 +49,8 @@ public class RaldaraGuiDailyRewardsMenu : MonoBehaviour {
 		rewardBoxesArray[3].ShowBox(currentStartDay + 3, currentDay, (currentStartDay + 3) * moneyPerDay);
 		rewardBoxesArray[4].ShowBox(currentStartDay + 4, currentDay, (currentStartDay + 4) * moneyPerDay);
 		rewardBoxesArray[5].ShowBox(currentStartDay + 5, currentDay, (currentStartDay + 5) * moneyPerDay);
-		if ((currentStartDay - 1) / 7 < dailyRewardsEngine.daileyRewardHeroes.Length) {
-			rewardBoxesArray[6].ShowBox(currentStartDay + 6, currentDay, 0, (currentStartDay - 1) / 7);
+		if (currentWeekIndex < dailyRewardsEngine.daileyRewardHeroes.Length) {
+			rewardBoxesArray[6].ShowBox(currentStartDay + 6, currentDay, 0, currentWeekIndex);
 		} else {
 			rewardBoxesArray[6].ShowBox(currentStartDay + 6, currentDay, (currentStartDay + 6) * moneyPerDay);
 		}
