@@ -262,7 +262,7 @@ namespace tweety
             {
                 var shown = AdsManager.ShowInterstitial(onCompleted, onFailed);
                 if (shown)
-                    NextInterstitialsTimesMap[location] = CalculateNextInterstitialTimeForLocation(location);
+                    ResetInterstitialTimer(location);
                 return shown;
             }
             
