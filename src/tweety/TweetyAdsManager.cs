@@ -55,7 +55,7 @@ namespace tweety
             }
 
             //if not enabled in Tweety remote config
-            if (!Tweety.IsAdTypeSupported("interstitial"))
+            if (!Tweety.IsAdTypeSupported(TweetySettings.InterstitialAdTypeString))
             {
                 Utils.Logger.Error("interstitial is not enabled for this application!");
 
@@ -81,20 +81,20 @@ namespace tweety
             //do some attempts to find an ad
             for (var n = 0; n < 10; n++)
             {
-                var nextNetworkType = Tweety.NextAdNetworkForType("interstitial");
+                var nextNetworkType = Tweety.NextAdNetworkForType(TweetySettings.InterstitialAdTypeString);
 
                 var network = GetInterstitialNetworkByName(nextNetworkType.NetworkName);
                 
                 if (network != null && network.ShowInterstitial(onCompleted, onFailed))
                 {
-                    Tweety.ReportAdNetworkSuccess("interstitial", nextNetworkType.NetworkName);
+                    Tweety.ReportAdNetworkSuccess(TweetySettings.InterstitialAdTypeString, nextNetworkType.NetworkName);
                     
                     interstitialWasShown = true;
                     break;
                 }
                 
                 Tweety.ReportAdNetworkFail(
-                    "interstitial", nextNetworkType.NetworkName);
+                    TweetySettings.InterstitialAdTypeString, nextNetworkType.NetworkName);
                 Utils.Logger.Error($"Cant show {nextNetworkType.NetworkName}");
             }
 
@@ -124,8 +124,8 @@ namespace tweety
             }
             
             //if not enabled in Tweety remote config
-            if (!Tweety.IsAdTypeSupported("interstitial")) return false;
-            var networks = Tweety.GetSupportedAdsNetworksForType("interstitial");
+            if (!Tweety.IsAdTypeSupported(TweetySettings.InterstitialAdTypeString)) return false;
+            var networks = Tweety.GetSupportedAdsNetworksForType(TweetySettings.InterstitialAdTypeString);
                 
             foreach (var network in networks)
             {
@@ -151,7 +151,7 @@ namespace tweety
                 if (GetInterstitialDelay(location) < 0)
                     NextInterstitialsTimesMap[location] = -1f;
                 else
-                    NextInterstitialsTimesMap[location] = Tweety.GetMetadataValue("interstitial_first_boot", 60);
+                    NextInterstitialsTimesMap[location] = Tweety.GetMetadataValue(TweetySettings.InterstitialFirstBootKey, 60);
             }
             
             return Time.time >= NextInterstitialsTimesMap[location] && NextInterstitialsTimesMap[location] >= 0;
@@ -166,9 +166,9 @@ namespace tweety
             }
             
             //if not enabled in Tweety remote config
-            if (!Tweety.IsAdTypeSupported("video"))
+            if (!Tweety.IsAdTypeSupported(TweetySettings.RewardedAdTypeString))
             {
-                Utils.Logger.Error($"{"video"} is not enabled for this application!");
+                Utils.Logger.Error($"{TweetySettings.RewardedAdTypeString} is not enabled for this application!");
 
                 if (onFailed != null)
                     onFailed();
@@ -180,19 +180,19 @@ namespace tweety
 
             for (var n = 0; n < 10; n++)
             {
-                var nextNetworkType = Tweety.NextAdNetworkForType("video");
+                var nextNetworkType = Tweety.NextAdNetworkForType(TweetySettings.RewardedAdTypeString);
                 
                 var network = GetRewardedNetworkByName(nextNetworkType.NetworkName);
                 
                 if (network != null && network.ShowRewardedVideo(onCompleted, onFailed))
                 {
-                    Tweety.ReportAdNetworkSuccess("video", nextNetworkType.NetworkName);
+                    Tweety.ReportAdNetworkSuccess(TweetySettings.RewardedAdTypeString, nextNetworkType.NetworkName);
                     
                     videoWasShown = true;
                     break;
                 }
 
-                Tweety.ReportAdNetworkFail("video", nextNetworkType.NetworkName);
+                Tweety.ReportAdNetworkFail(TweetySettings.RewardedAdTypeString, nextNetworkType.NetworkName);
                 Utils.Logger.Error($"Cant show {nextNetworkType.NetworkName}");
             }
 
@@ -211,8 +211,8 @@ namespace tweety
             if(!Initialized) return AdsManager.HasRewardedVideo();
             
             //if not enabled in Tweety remote config
-            if (!Tweety.IsAdTypeSupported("video")) return false;
-            var networks = Tweety.GetSupportedAdsNetworksForType("video");
+            if (!Tweety.IsAdTypeSupported(TweetySettings.RewardedAdTypeString)) return false;
+            var networks = Tweety.GetSupportedAdsNetworksForType(TweetySettings.RewardedAdTypeString);
                 
             foreach (var network in networks)
             {
@@ -243,14 +243,14 @@ namespace tweety
 
         private static float GetInterstitialDelay(string location)
         {
-            var nextTime = 60f;
+            var nextTime = TweetySettings.DefaultInterstitialDelay;
 
-            var locationKey = $"interstitial_{location}_delay";
+            var locationKey = string.Format(TweetySettings.InterstitialDelayKeyLocationTemplate, location);
 
             if (Tweety.HasMetadataKey(locationKey)) 
                 nextTime = Tweety.GetMetadataValue(locationKey, 0);
-            else if (Tweety.HasMetadataKey("interstitial_delay"))
-                nextTime = Tweety.GetMetadataValue("interstitial_delay", 0);
+            else if (Tweety.HasMetadataKey(TweetySettings.InterstitialDelayKey))
+                nextTime = Tweety.GetMetadataValue(TweetySettings.InterstitialDelayKey, 0);
 
             return nextTime;
         }

@@ -4,9 +4,9 @@ namespace tweety.AdsNetworks
     {
         public static IAdsShowBehaviour Create()
         {
-            if (Tweety.HasMetadataKey("show_type"))
+            if (Tweety.HasMetadataKey(TweetySettings.AdsBehaviourKey))
             {
-                var behaviour = Tweety.GetMetadataValue("show_type", 0);
+                var behaviour = Tweety.GetMetadataValue(TweetySettings.AdsBehaviourKey, 0);
                 switch (behaviour)
                 {
                     case 0:

@@ -6,12 +6,12 @@ namespace tweety.Config
     {
         public static void SubmitConfig(string json)
         {
-            PlayerPrefs.SetString("_tweety_config_backup", json);
+            PlayerPrefs.SetString(TweetySettings.ConfigPrefsKey, json);
         }
 
         public static string GetLastSavedConfig()
         {
-            return PlayerPrefs.GetString("_tweety_config_backup");
+            return PlayerPrefs.GetString(TweetySettings.ConfigPrefsKey);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace tweety.Content
         
         public IEnumerable<ContentAsset> Assets => _assets;
 
-        private string FilePath => Application.persistentDataPath + "/TweetyData.dat";
+        private string FilePath => Application.persistentDataPath + "/" + TweetySettings.LocalAssetsFileName;
         
         public LocalContent()
         {

@@ -9,13 +9,13 @@ namespace tweety.Utils
         public static void Info(string message)
         {
             if (EnableInfos)
-                Debug.Log($"<color=white>tweety</color>: {message}");
+                Debug.Log($"{TweetySettings.LoggerPrefix} {message}");
         }
         
         public static void Error(string message)
         {
             if (EnableErrors)
-                Debug.LogError($"<color=white>tweety</color>: {message}");
+                Debug.LogError($"{TweetySettings.LoggerPrefix} {message}");
         }
     }
 }
