@@ -61,7 +61,7 @@ public class RaldaraBackgroundContainerScript : MonoBehaviour {
 
 		useRandomObstacles = true;
 
-		if((int)RaldaraGameManager.refToThis.currentScore >= RaldaraGameManager.refToThis.currentLevelChangeScore) {
+		if(RaldaraGameManager.refToThis.currentScore >= RaldaraGameManager.refToThis.currentLevelChangeScore) {
 
 			currentBackgroundLevel.GoToLevelChangeMode();
 			LoadRandomObstacles(true);
@@ -105,7 +105,7 @@ public class RaldaraBackgroundContainerScript : MonoBehaviour {
 
 		useRandomObstacles = true;
 
-		if((int)RaldaraGameManager.refToThis.currentScore >= RaldaraGameManager.refToThis.currentLevelChangeScore) {
+		if(RaldaraGameManager.refToThis.currentScore >= RaldaraGameManager.refToThis.currentLevelChangeScore) {
 
 			currentBackgroundLevel.GoToLevelChangeMode();
 			LoadRandomObstacles(true);

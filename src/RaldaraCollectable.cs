@@ -38,10 +38,10 @@ public class RaldaraCollectable : MonoBehaviour {
 	{
 		if(collectableType == RALDARA_COLLECTABLE_TYPE.TimberLetter) 
 		{
-			if(lastLettersCheck != (int)RaldaraGameManager.refToThis.currentCollectedLetter) 
+			if(lastLettersCheck != RaldaraGameManager.refToThis.currentCollectedLetter) 
 			{
-				TurnOffAllImagesGameObjects((int)RaldaraGameManager.refToThis.currentCollectedLetter);
-				lastLettersCheck = (int)RaldaraGameManager.refToThis.currentCollectedLetter;
+				TurnOffAllImagesGameObjects(RaldaraGameManager.refToThis.currentCollectedLetter);
+				lastLettersCheck = RaldaraGameManager.refToThis.currentCollectedLetter;
 			}
 		}
 	}
@@ -90,18 +90,18 @@ public class RaldaraCollectable : MonoBehaviour {
 
 	void MoveTimberLetterAnimation() 
 	{
-		if((int)RaldaraGameManager.refToThis.currentCollectedLetter >= imagesGameOjectsArray.Length) 
+		if(RaldaraGameManager.refToThis.currentCollectedLetter >= imagesGameOjectsArray.Length) 
 		{
 			return;
 		}
 
-		imagesGameOjectsArray[(int)RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition = new Vector3(imagesGameOjectsArray[(int)RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.x,imagesGameOjectsArray[(int)RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.y+(timberLetterSpeed*Time.deltaTime),imagesGameOjectsArray[(int)RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.z);
+		imagesGameOjectsArray[RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition = new Vector3(imagesGameOjectsArray[RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.x,imagesGameOjectsArray[RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.y+(timberLetterSpeed*Time.deltaTime),imagesGameOjectsArray[RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.z);
 
-		if(imagesGameOjectsArray[(int)RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.y < timberLetterYMin && timberLetterSpeed < 0) {
+		if(imagesGameOjectsArray[RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.y < timberLetterYMin && timberLetterSpeed < 0) {
 			timberLetterSpeed = timberLetterUpSpeed;
 		}
 
-		if(imagesGameOjectsArray[(int)RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.y > timberLetterYMax && timberLetterSpeed > 0) {
+		if(imagesGameOjectsArray[RaldaraGameManager.refToThis.currentCollectedLetter].transform.localPosition.y > timberLetterYMax && timberLetterSpeed > 0) {
 			timberLetterSpeed = timberLetterDownpeed;
 		}
 	}

@@ -69,9 +69,9 @@ public class RaldaraDataEngine : MonoBehaviour
             ObscuredPrefs.SetBool(keyRemAds, RaldaraGameManager.refToThis.adsRemoved);
         }
     
-        // The language is stored as its enum's integer value and read back through
+        // The language is stored as its index in the language list and read back through
         // SetLanguageFromSaveData.
-        ObscuredPrefs.SetInt(keyCurrentLanguageId, (int)RaldaraGameManager.refToThis.languageEngine.currentLanguage);
+        ObscuredPrefs.SetInt(keyCurrentLanguageId, RaldaraGameManager.refToThis.languageEngine.currentLanguage);
 
     }
 

@@ -18,8 +18,8 @@ public class RaldaraFacebookAnalytics : MonoBehaviour {
 				
 					FB.ActivateApp();
 					RaldaraAnalyticsEngine.reportStart(RaldaraGameManager.refToThis.runs, 
-		                              (int)RaldaraGameManager.refToThis.currentMoney, 
-		                              (int)RaldaraGameManager.refToThis.currentBestScore, 
+		                              RaldaraGameManager.refToThis.currentMoney, 
+		                              RaldaraGameManager.refToThis.currentBestScore, 
 		                              RaldaraGameManager.refToThis.totalPlays);
 				 });
 		}

@@ -93,7 +93,7 @@ public class RaldaraGuiContinueMenuScript : MonoBehaviour
        
         int nextLevel = currentLevel + 1;
 
-        float levelPercent = ((int)RaldaraGameManager.refToThis.currentScore - ((currentLevel - 1) * RaldaraGameManager.refToThis.perLevelScoreAmount)) / (float)RaldaraGameManager.refToThis.perLevelScoreAmount;
+        float levelPercent = (RaldaraGameManager.refToThis.currentScore - ((currentLevel - 1) * RaldaraGameManager.refToThis.perLevelScoreAmount)) / (float)RaldaraGameManager.refToThis.perLevelScoreAmount;
 
         int levelPercentInt = (int)(levelPercent * 100.0f);
 
