@@ -388,8 +388,7 @@ public class RaldaraGameManager : MonoBehaviour {
 		}
 
 		//up down move
-		float v1 = currentPlayerSpeedY * Time.deltaTime;
-		playerContainer.transform.position = new Vector3(playerContainer.transform.position.x,playerContainer.transform.position.y + v1,playerContainer.transform.position.z);
+		playerContainer.transform.position = new Vector3(playerContainer.transform.position.x,playerContainer.transform.position.y + (currentPlayerSpeedY * Time.deltaTime),playerContainer.transform.position.z);
 		//left right move
 		float zPos = baseObjectZ + zSortYMulti * playerScript.transform.position.y;
 		if(zPos < zSortMinZ){
@@ -722,7 +721,7 @@ public class RaldaraGameManager : MonoBehaviour {
 	}
 	
 	public int CalculateCurrentGameLevel(){
-		return (int)((int)currentScore / perLevelScoreAmount) + 1;
+		return (currentScore / perLevelScoreAmount) + 1;
 	}
 	
 	public void CollectCollectableTimberLetter(Transform targetTransform){

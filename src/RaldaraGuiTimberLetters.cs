@@ -150,12 +150,12 @@ public class RaldaraGuiTimberLetters : MonoBehaviour
 
 			currentLettersDeltaTime = lettersAnimationCurrentTime - lettersAnimationStartTime;
 
-			float f = (RaldaraGameManager.refToThis.timberModeTime - currentLettersDeltaTime)/RaldaraGameManager.refToThis.timberModeTime;
+			float percentOfTimeLeft = (RaldaraGameManager.refToThis.timberModeTime - currentLettersDeltaTime)/RaldaraGameManager.refToThis.timberModeTime;
 
-			if (f < 0f)
-				f = 0f;
+			if (percentOfTimeLeft < 0f)
+				percentOfTimeLeft = 0f;
 
-			maskRectTransform.sizeDelta = new Vector2(f * emptyImageRectTransform.sizeDelta.x, maskRectTransform.sizeDelta.y);
+			maskRectTransform.sizeDelta = new Vector2(percentOfTimeLeft * emptyImageRectTransform.sizeDelta.x, maskRectTransform.sizeDelta.y);
 		}
 	}
 
@@ -167,7 +167,7 @@ public class RaldaraGuiTimberLetters : MonoBehaviour
 
 		currentAnimLetterIndex = letterIndex;
 
-		(lettersForCollectAnimationArray[letterIndex]).DOMove(lettersGameObjectsArray[letterIndex].transform.position, letterCollectTime).OnComplete(() => OnCompleteCollectAnimation(letterIndex));
+		lettersForCollectAnimationArray[letterIndex].DOMove(lettersGameObjectsArray[letterIndex].transform.position, letterCollectTime).OnComplete(() => OnCompleteCollectAnimation(letterIndex));
 	}
 
 
