@@ -1,5 +1,5 @@
 /*
- * The rules, branches and error paths that the game's jobs rest on.
+ * The rules, branches and error paths that the game rests on.
  */
 using System;
 using System.Globalization;

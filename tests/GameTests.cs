@@ -1,5 +1,5 @@
 /*
- * One test a game job (G1-G20), played through the example host's scene with taps, clicks and waits.
+ * Tests of what the game does, each played through the example host's scene with taps, clicks and waits.
  */
 using System;
 using System.Linq;
@@ -44,7 +44,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G1_StartLoadsDataAndShowsTheMainMenu() {
+	public void StartLoadsDataAndShowsTheMainMenu() {
 		World.StartGame();
 		ObscuredPrefs.SetInt("kcm0", 150);
 		ObscuredPrefs.SetBool("kmo0", false);
@@ -65,7 +65,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G2_GdprConsentIsSavedAndNotAskedAgain() {
+	public void GdprConsentIsSavedAndNotAskedAgain() {
 		RaldaraGameManager game = World.StartGame();
 		World.Play("click RaldaraGuiGDPRMenu.OnPrivacyPolicyButtonClick");
 		Assert.Contains("Application.OpenURL: http://studio-privacy.example/privacy_policy", World.Log);
@@ -76,7 +76,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G3_TapsTurnThePlayerSpeedUpTheFallAndCountMeters() {
+	public void TapsTurnThePlayerSpeedUpTheFallAndCountMeters() {
 		RaldaraGameManager game = World.StartGame();
 		World.Play("click RaldaraGuiController.MainMenuOnPlayClick");
 		Assert.Equal(RALDARA_GAME_STATE.Tutorial, game.currentGameState);
@@ -107,7 +107,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G4_CoinsAddMoneyAndSixLettersStartTimberMode() {
+	public void CoinsAddMoneyAndSixLettersStartTimberMode() {
 		RaldaraGameManager game = StartRun();
 		RaldaraPlayerScript player = game.playerScript;
 		Fall(game, -1.3f);
@@ -138,7 +138,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G5_AnObstacleEndsTheRunAndTheContinueMenuFollows() {
+	public void AnObstacleEndsTheRunAndTheContinueMenuFollows() {
 		RaldaraGameManager game = StartRun();
 		Vector3 cameraStart = game.cameraGameObject.transform.position;
 		Die(game);
@@ -159,7 +159,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G6_TheTrackGoesOnAndChangesLevelWithJumpAndSpeedZones() {
+	public void TheTrackGoesOnAndChangesLevelWithJumpAndSpeedZones() {
 		RaldaraGameManager game = StartRun();
 		RaldaraBackgroundContainerScript[] containers = game.backgroundContainersEngine.BackgroundContainerScriptArray;
 		bool jumped = false, modelBounced = false;
@@ -196,7 +196,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G7_TheContinueMenuShowsProgressAndContinuesForAVideo() {
+	public void TheContinueMenuShowsProgressAndContinuesForAVideo() {
 		RaldaraGameManager game = StartRun();
 		Die(game);
 		World.Play("wait 1.1");
@@ -225,7 +225,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G8_GameOverShowsTheRunAndTheInterstitialAfterItsDelay() {
+	public void GameOverShowsTheRunAndTheInterstitialAfterItsDelay() {
 		RaldaraGameManager game = StartRun();
 		Die(game);
 		World.Play("wait 1.1", "click RaldaraGuiController.ContinueMenuNotContinue");
@@ -256,7 +256,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G9_PauseStopsAndRestartsTime() {
+	public void PauseStopsAndRestartsTime() {
 		RaldaraGameManager game = StartRun();
 		World.Play("click RaldaraGuiController.OnGameplayPauseButtonClick");
 		float y = game.playerContainer.transform.position.y;
@@ -276,7 +276,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G10_SettingsAreSavedAndComeBack() {
+	public void SettingsAreSavedAndComeBack() {
 		RaldaraGameManager game = World.StartGame();
 		RaldaraGuiSettingsMenu settings = game.guiController.guiSettingsMenuScript;
 		World.Play("click RaldaraGuiController.ShowSettingsMenu", "click RaldaraGuiSettingsMenu.OnMusicButtonClick", "click RaldaraGuiSettingsMenu.OnSFXButtonClick",
@@ -298,7 +298,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G11_CharacterSelectBrowsesUnlocksAndSelectsHeroes() {
+	public void CharacterSelectBrowsesUnlocksAndSelectsHeroes() {
 		RaldaraGameManager game = World.StartGame();
 		RaldaraGuiCharacterSelectMenu menu = game.guiController.guiCharacterSelectMenuScript;
 		World.Play("click RaldaraGuiController.ShowCharacterSelectMenuFromMainScreen");
@@ -341,7 +341,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G12_TheFreeGiftCountsDownThenDoublesAfterAVideo() {
+	public void TheFreeGiftCountsDownThenDoublesAfterAVideo() {
 		RaldaraGameManager game = World.StartGame();
 		RaldaraGuiFreeGiftButtons buttons = game.guiController.guiFreeGiftButtons;
 		game.freeGiftsEngine.LoadTimerFromDataEngine(DateTime.UtcNow.AddHours(2).ToFileTimeUtc());
@@ -368,7 +368,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G13_TheDailyRewardOfDaySevenGivesTheHero() {
+	public void TheDailyRewardOfDaySevenGivesTheHero() {
 		RaldaraGameManager game = StartTheDayAfter(6);
 		RaldaraGuiDailyRewardsMenu menu = game.guiController.guiDailyRewardsMenu;
 		Assert.True(menu.gameObject.activeSelf);
@@ -398,7 +398,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G14_TheCoinShopShowsStorePricesAndTheStoreDeclines() {
+	public void TheCoinShopShowsStorePricesAndTheStoreDeclines() {
 		World.Fresh();
 		Session.Start();
 		RaldaraIAPManager.productsLoaded = false;
@@ -418,7 +418,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G15_NoAdsAndTheSubscriptionWhenPaid() {
+	public void NoAdsAndTheSubscriptionWhenPaid() {
 		RaldaraGameManager game = World.StartGame();
 		World.Play("click RaldaraGuiController.OnNoAdsMenuShowClick");
 		Assert.True(game.guiController.guiNoAdsMenu.gameObject.activeSelf);
@@ -449,14 +449,14 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G16_TheLeaderboardButtonOpensTheLeaderboard() {
+	public void TheLeaderboardButtonOpensTheLeaderboard() {
 		World.StartGame();
 		World.Play("click RaldaraGuiController.OnLeaderboardButtonClick");
 		Assert.Contains("Social.ShowLeaderboardUI", World.Log);
 	}
 
 	[Fact]
-	public void G17_EventsGoToAnalyticsAndFacebook() {
+	public void EventsGoToAnalyticsAndFacebook() {
 		RaldaraGameManager game = StartRun();
 		Die(game);
 		World.Play("wait 1.1", "click RaldaraGuiController.ContinueMenuNotContinue");
@@ -477,7 +477,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G18_ProgressIsSavedAndRestored() {
+	public void ProgressIsSavedAndRestored() {
 		RaldaraGameManager game = World.StartGame();
 		game.currentBestScore = 77;
 		game.currentMoney = 120;
@@ -510,7 +510,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G19_TheSelectedHerosLevelDecoratesTheMainMenu() {
+	public void TheSelectedHerosLevelDecoratesTheMainMenu() {
 		RaldaraGameManager game = World.StartGame();
 		RaldaraFXHueTexture hue = game.hueBacgroundTextureFX;
 		game.ChangeCurrentStartLevel(1);
@@ -534,7 +534,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G20_SmallSceneScripts() {
+	public void SmallSceneScripts() {
 		RaldaraGameManager game = StartRun();
 		SpriteRenderer ghost = ((Component)UnityEngine.Object.FindObjectsOfType(typeof(RaldaraSpriteGhostAnimator), false)[0]).GetComponent<SpriteRenderer>();
 		float alpha = ghost.color.a;

@@ -70,7 +70,7 @@ public class TweetyTests
 	static string Text(ContentAsset asset) => Encoding.UTF8.GetString(asset.Bytes);
 
 	[Fact]
-	public void T1_InitializeDownloadsTheConfigAndFallsBackToTheBackupThenToTheDefault() {
+	public void InitializeDownloadsTheConfigAndFallsBackToTheBackupThenToTheDefault() {
 		World.Fresh();
 		Assert.True(Boot());
 		Assert.Equal("3", Tweety.GetMetadataValueRaw("show_type"));
@@ -85,7 +85,7 @@ public class TweetyTests
 	}
 
 	[Fact]
-	public void T2_MetadataIsFoundAndConverted() {
+	public void MetadataIsFoundAndConverted() {
 		World.Fresh();
 		Assert.True(Boot());
 		Assert.True(Tweety.HasMetadataKey("interstitial_delay"));
@@ -97,7 +97,7 @@ public class TweetyTests
 	}
 
 	[Fact]
-	public void T3_AdNetworksAreListedAndTheNextFollowsTheShowBehaviourAndReports() {
+	public void AdNetworksAreListedAndTheNextFollowsTheShowBehaviourAndReports() {
 		World.Fresh();
 		Assert.True(Boot());
 		Assert.Equal(new[] { "interstitial", "video" }, Tweety.SupportedAdsTypes.Select(t => t.TypeName).OrderBy(n => n));
@@ -114,32 +114,32 @@ public class TweetyTests
 	}
 
 	[Fact]
-	public void T4_InterstitialWaitsTheFirstBootThenShowsThroughTheNetworksAndWaitsItsDelay() {
+	public void InterstitialWaitsTheFirstBootThenShowsThroughTheNetworksAndWaitsItsDelay() {
 		World.Fresh();
 		int firstBoot = (int)Time.time + 50;
-		Serve(Config(Meta("show_type", "3", "interstitial_first_boot", firstBoot.ToString(), "interstitial_delay", "20", "interstitial_t4_delay", "5")));
+		Serve(Config(Meta("show_type", "3", "interstitial_first_boot", firstBoot.ToString(), "interstitial_delay", "20", "interstitial_menu_delay", "5")));
 		Assert.True(Boot());
 		Host.Tick(2);
 		int completed = 0, failed = 0;
-		Assert.False(TweetyAdsManager.HasInterstitial("t4"));
-		Assert.False(TweetyAdsManager.ShowInterstitial(() => completed++, () => failed++, "t4"));
+		Assert.False(TweetyAdsManager.HasInterstitial("menu"));
+		Assert.False(TweetyAdsManager.ShowInterstitial(() => completed++, () => failed++, "menu"));
 		Host.Tick(49);
-		Assert.True(TweetyAdsManager.HasInterstitial("t4"));
-		Assert.True(TweetyAdsManager.ShowInterstitial(() => completed++, () => failed++, "t4"));
+		Assert.True(TweetyAdsManager.HasInterstitial("menu"));
+		Assert.True(TweetyAdsManager.ShowInterstitial(() => completed++, () => failed++, "menu"));
 		Assert.Contains("unity_ads: interstitial shown", World.Log);
 		// the first network is loading its next ad, so the retry goes to the other
-		Assert.True(TweetyAdsManager.ShowInterstitial(() => completed++, () => failed++, "t4b"));
+		Assert.True(TweetyAdsManager.ShowInterstitial(() => completed++, () => failed++, "pause"));
 		Assert.Contains("applovin_maxsdk: interstitial shown", World.Log);
 		Assert.Equal((2, 1), (completed, failed));
 		Host.Tick(6);
-		Assert.True(TweetyAdsManager.HasInterstitial("t4"));
-		Assert.False(TweetyAdsManager.HasInterstitial("t4b"));
+		Assert.True(TweetyAdsManager.HasInterstitial("menu"));
+		Assert.False(TweetyAdsManager.HasInterstitial("pause"));
 		Host.Tick(15);
-		Assert.True(TweetyAdsManager.HasInterstitial("t4b"));
+		Assert.True(TweetyAdsManager.HasInterstitial("pause"));
 	}
 
 	[Fact]
-	public void T5_RewardedVideoCompletesOrFailsWhenNoNetworkHasOne() {
+	public void RewardedVideoCompletesOrFailsWhenNoNetworkHasOne() {
 		World.Fresh();
 		Assert.True(Boot());
 		Host.Tick(2);
@@ -162,7 +162,7 @@ public class TweetyTests
 	}
 
 	[Fact]
-	public void T6_BannerShowsAndHides() {
+	public void BannerShowsAndHides() {
 		World.Fresh();
 		Assert.True(Boot());
 		Assert.True(TweetyAdsManager.ShowBanner());
@@ -173,7 +173,7 @@ public class TweetyTests
 	}
 
 	[Fact]
-	public void T7_ContentIsDownloadedCachedAndFound() {
+	public void ContentIsDownloadedCachedAndFound() {
 		World.Fresh();
 		string config = Config(Meta(), Item("pic", "image", "pic.bin") + Item("clip", "video", "clip.mp4"));
 		Serve(config, "pic.bin=v1");
@@ -194,7 +194,7 @@ public class TweetyTests
 	}
 
 	[Fact]
-	public void T8_CrossPromoChoosesAnActiveVideoWithItsStaticFrameAndAClickEndsItsTarget() {
+	public void CrossPromoChoosesAnActiveVideoWithItsStaticFrameAndAClickEndsItsTarget() {
 		World.Fresh();
 		string later = (TimeUtils.NowSeconds() + 86400).ToString();
 		Serve(Config(Meta(), Item("crosspromo_a", "video", "a.mp4", url: "x") + Item("crosspromo_b", "video", "b.mp4", url: "x", validto: later)
