@@ -32,8 +32,6 @@ public class RaldaraGuiTimberLetters : MonoBehaviour
 	private float lettersAnimationCurrentTime;
 	private float currentLettersDeltaTime;
 
-	private int currentAnimLetterIndex;
-
 	private Vector3 startContainerPosition;
 	private Vector3 hideContainerPosition;
 
@@ -164,8 +162,6 @@ public class RaldaraGuiTimberLetters : MonoBehaviour
 		Vector3 startPos = Camera.main.WorldToScreenPoint(targetTransform.position);
 		lettersForCollectAnimationArray[letterIndex].gameObject.SetActive(true);
 		lettersForCollectAnimationArray[letterIndex].position = startPos;
-
-		currentAnimLetterIndex = letterIndex;
 
 		lettersForCollectAnimationArray[letterIndex].DOMove(lettersGameObjectsArray[letterIndex].transform.position, letterCollectTime).OnComplete(() => OnCompleteCollectAnimation(letterIndex));
 	}
