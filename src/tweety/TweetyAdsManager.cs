@@ -57,7 +57,7 @@ namespace tweety
             //if not enabled in Tweety remote config
             if (!Tweety.IsAdTypeSupported(TweetySettings.InterstitialAdTypeString))
             {
-                Utils.Logger.Error("interstitial is not enabled for this application!");
+                Utils.Logger.Error($"{TweetySettings.InterstitialAdTypeString} is not enabled for this application!");
 
                 if (onFailed != null)
                     onFailed();
